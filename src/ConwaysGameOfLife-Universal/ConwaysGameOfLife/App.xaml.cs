@@ -1,4 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
+using Windows.ApplicationModel.Activation;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -11,6 +12,12 @@ namespace ConwaysGameOfLife
         public App()
         {
             this.InitializeComponent();
+        }
+
+        protected override void OnLaunched(LaunchActivatedEventArgs e)
+        {
+            Window.Current.Content = new MainPage();
+            Window.Current.Activate();
         }
     }
 }

@@ -16,6 +16,11 @@ namespace ConwaysGameOfLife
         }
         public int LivingNeighbors { get; set; }
 
+        public Cell()
+        {
+            Background = new SolidColorBrush(Colors.LightGray);
+        }
+
         public void ToggleState(object sender, TappedRoutedEventArgs e)
         {
             if (sender is Cell c)
