@@ -1,11 +1,10 @@
-// Stand-in of UWP's Windows.UI.Xaml on this machine: the types the app uses, a XAML loader, a lock as the UI thread and the console as the window.
+// Stand-in of UWP's Windows.UI.Xaml: the types the app uses, a XAML loader, a lock as UI thread, the console as window.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 using Windows.ApplicationModel.Activation;
@@ -40,9 +39,9 @@ namespace Windows.UI
 
     public static class Colors
     {
-        public static Color DeepSkyBlue => new Color(255, 0, 191, 255);
-        public static Color LightGreen => new Color(255, 144, 238, 144);
-        public static Color LightGray => new Color(255, 211, 211, 211);
+        public static readonly Color DeepSkyBlue = new(255, 0, 191, 255);
+        public static readonly Color LightGreen = new(255, 144, 238, 144);
+        public static readonly Color LightGray = new(255, 211, 211, 211);
     }
 }
 
@@ -156,7 +155,7 @@ namespace Windows.UI.Xaml
         {
             Dispatcher dispatcher = new Dispatcher();
             Window.Current = new Window();
-            dispatcher.Run(() => callback(null).OnLaunched(new LaunchActivatedEventArgs()));
+            dispatcher.Run(() => callback(null).OnLaunched(null));
             for (string line; (line = Console.ReadLine()) != null;)
             {
                 if (line.StartsWith("sleep "))
@@ -168,7 +167,7 @@ namespace Windows.UI.Xaml
                     dispatcher.Run(() => Window.Current.Execute(line));
                 }
             }
-            while (dispatcher.Busy)
+            while (Volatile.Read(ref dispatcher.operations) > 0)
             {
                 Thread.Sleep(10);
             }
@@ -177,9 +176,7 @@ namespace Windows.UI.Xaml
 
     internal sealed class Dispatcher : SynchronizationContext
     {
-        private int operations;
-
-        internal bool Busy => Volatile.Read(ref operations) > 0;
+        internal int operations;
 
         public override void Post(SendOrPostCallback callback, object state) => ThreadPool.QueueUserWorkItem(_ => Run(() => callback(state)));
 
@@ -209,7 +206,7 @@ namespace Windows.UI.Xaml
         internal void Execute(string line)
         {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            object element = words.Length > 1 ? Content.FindName(words[1]) : null;
+            object element = Content.FindName(words.ElementAtOrDefault(1));
             switch (words.FirstOrDefault())
             {
                 case "show":
@@ -229,7 +226,6 @@ namespace Windows.UI.Xaml
 
         private void Print()
         {
-            StringBuilder output = new StringBuilder();
             foreach (VariableSizedWrapGrid grid in Content.Tree().OfType<VariableSizedWrapGrid>())
             {
                 foreach (FrameworkElement[] row in grid.Layout())
@@ -237,13 +233,12 @@ namespace Windows.UI.Xaml
                     foreach (Panel cell in row)
                     {
                         Color color = (cell.Background as SolidColorBrush).Color;
-                        output.Append($"\e[48;2;{color.R};{color.G};{color.B}m  ");
+                        Console.Write($"\e[48;2;{color.R};{color.G};{color.B}m  ");
                     }
-                    output.AppendLine("\e[0m");
+                    Console.WriteLine("\e[0m");
                 }
             }
-            output.AppendLine(string.Join(" ", Content.Tree().OfType<Button>().Select(button => button.IsEnabled ? $"[{button.Content}]" : $"({button.Content})")));
-            Console.Write(output);
+            Console.WriteLine(string.Join(" ", Content.Tree().OfType<Button>().Select(button => button.IsEnabled ? $"[{button.Content}]" : $"({button.Content})")));
         }
     }
 }
@@ -312,7 +307,7 @@ namespace Windows.UI.Xaml.Controls
         private double value;
 
         public double Minimum { get; set; }
-        public double Maximum { get; set; } = 100;
+        public double Maximum { get; set; }
         public double Value
         {
             get => value;
