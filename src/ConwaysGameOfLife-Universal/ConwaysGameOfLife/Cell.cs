@@ -19,6 +19,7 @@ namespace ConwaysGameOfLife
         public Cell()
         {
             Background = new SolidColorBrush(Colors.LightGray);
+            Tapped += ToggleState;
         }
 
         public void ToggleState(object sender, TappedRoutedEventArgs e)
