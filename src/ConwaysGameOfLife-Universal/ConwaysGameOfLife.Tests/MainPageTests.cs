@@ -78,5 +78,18 @@ namespace ConwaysGameOfLife.Tests
             Assert.Equal(600, grid.Children.Count(c => c.Visibility == Visibility.Visible));
             Assert.Equal(new[] { (28, 18), (29, 18) }, Alive(grid));
         }
+
+        [Fact]
+        public void RandomizeBringsVisibleCellsToLifeWithRightCounts()
+        {
+            VariableSizedWrapGrid grid = Run("click randomizeButton\n");
+            (int, int)[] alive = Alive(grid);
+
+            Assert.InRange(alive.Length, 150, 350);
+            for (int i = 0; i < 2500; i++)
+            {
+                Assert.Equal(alive.Count(a => Math.Max(Math.Abs(a.Item1 - i % 50), Math.Abs(a.Item2 - i / 50)) == 1), (grid.Children[i] as Cell).LivingNeighbors);
+            }
+        }
     }
 }

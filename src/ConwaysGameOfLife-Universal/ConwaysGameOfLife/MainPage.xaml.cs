@@ -81,7 +81,7 @@ namespace ConwaysGameOfLife
         private void RandomizeClick(object sender, RoutedEventArgs e)
         {
             ClearClick(sender, e);
-            foreach (Cell c in mainGrid.Children.Where(c => rand.Next(0, 10) == 0))
+            foreach (Cell c in mainGrid.Children.Where(c => c.Visibility == Visibility.Visible && rand.Next(0, 10) == 0))
             {
                 c.IsAlive = true;
                 c.NotifyNeighbors();
