@@ -1,4 +1,4 @@
-// Stand-in of UWP's Windows.UI.Xaml: the types the app uses, a XAML loader, a lock as UI thread, the console as window.
+// Stand-in of UWP's Windows.UI.Xaml, with the console as the app's window.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-<!-- Stand-in of UWP's XAML compiler: writes a .xaml file's partial class for Xaml.targets. -->
+<!-- Stand-in of UWP's XAML compiler, for Xaml.targets. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform" xmlns:x="http://schemas.microsoft.com/winfx/2006/xaml">
     <xsl:output method="text" />
     <xsl:param name="File" />

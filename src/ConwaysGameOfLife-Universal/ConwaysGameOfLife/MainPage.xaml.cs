@@ -16,6 +16,7 @@ namespace ConwaysGameOfLife
         private readonly Random rand = new Random();
 
         private bool loop = false;
+        private int run;
 
         public MainPage()
         {
@@ -25,7 +26,13 @@ namespace ConwaysGameOfLife
 
         public async void Tick()
         {
+            int current = run;
             await Task.Delay(1000 / (int)fpsSlider.Value);
+            if (current != run)
+            {
+                return;
+            }
+
             changingCells = mainGrid.Children.Where(c => (c as Cell).IsAlive && (((c as Cell).LivingNeighbors < 2) || ((c as Cell).LivingNeighbors > 3)) || (!(c as Cell).IsAlive && (c as Cell).LivingNeighbors == 3)).Cast<Cell>().ToList();
             for (int i = 0; i < changingCells.Count(); i++)
             {
@@ -54,9 +61,13 @@ namespace ConwaysGameOfLife
         private void StartStopClick(object sender, RoutedEventArgs e)
         {
             loop = !loop;
+            run++;
             startButton.Content = loop ? "Stop" : "Start";
             stepButton.IsEnabled = !loop;
-            Tick();
+            if (loop)
+            {
+                Tick();
+            }
         }
 
         private void StepClick(object sender, RoutedEventArgs e)
@@ -68,6 +79,7 @@ namespace ConwaysGameOfLife
         private void ClearClick(object sender, RoutedEventArgs e)
         {
             loop = false;
+            run++;
             startButton.Content = "Start";
             stepButton.IsEnabled = true;
             foreach (Cell c in mainGrid.Children.Where(c => (c as Cell).IsAlive || ((c as Cell).Background as SolidColorBrush).Color == Colors.LightGreen || (c as Cell).LivingNeighbors != 0))
