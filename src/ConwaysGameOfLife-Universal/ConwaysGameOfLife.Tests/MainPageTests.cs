@@ -57,7 +57,7 @@ namespace ConwaysGameOfLife.Tests
         {
             StringWriter output = new StringWriter();
             Console.SetOut(output);
-            VariableSizedWrapGrid grid = Run("tap mainGrid 10 10\ntap mainGrid 11 11\ntap mainGrid 11 12\ntap mainGrid 12 11\nclick startButton\nshow\nsleep 1000\nclick startButton\ntap mainGrid 40 40\nshow\n");
+            VariableSizedWrapGrid grid = Run("tap mainGrid 10 10\ntap mainGrid 11 11\ntap mainGrid 11 12\ntap mainGrid 12 11\nclick startButton\nshow\nsleep 3000\nclick startButton\ntap mainGrid 40 40\nshow\n");
 
             Assert.Equal(9, Alive(grid).Length);
             Assert.Contains("[Stop] (Step)", output.ToString());
